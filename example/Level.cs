@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class Level
 {
-	public const float sFrameTime = 1.0f / 60.0f;
+	private const float mFrameTime = 1.0f / 60.0f;
 	public GameObject mPlayer;
 	public GameObject mEnemy;
 	public GameObject mKey;
@@ -85,7 +85,7 @@ public class Level
 
 	public void Run(int aFrames, params KeyCode[] aKeys)
 	{
-		for(int i = 0; i < aFrames; i++) { Engine.Frame(sFrameTime, aKeys); }
+		for(int i = 0; i < aFrames; i++) { Engine.Frame(mFrameTime, aKeys); }
 	}
 
 	public string Describe()

@@ -18,7 +18,7 @@ namespace UnityEngine
 		{
 			for(int i = 0; i < 3; i++)
 			{
-				if(Math.Abs(center[i] - aOther.center[i]) >= extents[i] + aOther.extents[i] - Physics.sTolerance) { return false; }
+				if(Math.Abs(center[i] - aOther.center[i]) >= extents[i] + aOther.extents[i] - Physics.mTolerance) { return false; }
 			}
 			return true;
 		}
@@ -75,7 +75,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		internal const float sTolerance = 0.0001f;
+		internal const float mTolerance = 0.0001f;
 		internal static HashSet<(Collider, Collider)> sIgnored = new HashSet<(Collider, Collider)>();
 
 		public static void IgnoreCollision(Collider aFirst, Collider aSecond)
