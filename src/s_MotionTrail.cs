@@ -104,6 +104,7 @@ public class s_MotionTrail : MonoBehaviour
 		if(s_TimeManager.sRewindSpeed == 1 || s_TimeManager.sRewindSpeed == -1) 
 		{
 			mActiveTrails = 0; 
+			mAddFrame = 4;
 		}
 		else if(s_TimeManager.sRewindSpeed == 2 || s_TimeManager.sRewindSpeed == -2)
 		{ 
