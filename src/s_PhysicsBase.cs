@@ -17,7 +17,7 @@ public class s_PhysicsBase : MonoBehaviour
 		// Check for char controller to move.
 		if(GetComponent<CharacterController>() != null)
 		{
-			mController = (CharacterController)gameObject.GetComponent("CharacterController");
+			mController = GetComponent<CharacterController>();
 		}
 	}
 	

@@ -62,11 +62,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public Component GetComponent(string aType)
-		{
-			return mComponents.Find(aComponent => aComponent.GetType().Name == aType);
-		}
 	}
 
 	public class Component : Object
