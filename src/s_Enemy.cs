@@ -149,7 +149,7 @@ public class s_Enemy : s_PhysicsBase
 		// Or save frame and kill player if that does not apply.
 		if(aPlayer.collider.bounds.center.y - 0.75f > transform.position.y)
 		{
-			aPlayer.gameObject.GetComponent<s_Player>().Jump();
+			aPlayer.GetComponent<s_Player>().Jump();
 			// Records the position before Kill disables s_Rewindable.
 			SavePosition();
 			mKillScript.Kill();

@@ -38,7 +38,6 @@ namespace UnityEngine
 			Engine.sObjects.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
