@@ -21,7 +21,7 @@ public class s_OneShotAnimation : MonoBehaviour
 			// Disables itself on the last frame, so the last texture stays shown.
 			if(mCurAnimFrame == mAnimation.Length - 1)
 			{
-				GetComponent<s_OneShotAnimation>().enabled = false;
+				enabled = false;
 			}
 		}
 	}
