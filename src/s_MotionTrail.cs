@@ -61,7 +61,7 @@ public class s_MotionTrail : MonoBehaviour
 		// Make sure they are invisible to start.
 		mTrails = new List<GameObject>();
 		// Trail sprites are this object's siblings, the other children of its parent.
-		foreach(Transform child in transform.parent.transform)
+		foreach(Transform child in transform.parent)
 		{
 			if(child == transform) { continue; }
 			mTrails.Add(child.gameObject);
