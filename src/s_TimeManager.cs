@@ -9,7 +9,7 @@ public class s_TimeManager : MonoBehaviour
 	public static int sTimeStamp;
 	
 	private static int[] sSpeeds = { -8, -4, -2, -1, 1, 2, 4, 8 };
-	private const int mRewindStartSpeed = 3; // Index of -1 in sSpeeds.
+	private const int mRewindStartIndex = 3; // Index of -1 in sSpeeds.
 	// Singleton.
 	private static s_TimeManager instance;
 	private mRewindMessage mStartFunctions = delegate {};
@@ -40,7 +40,7 @@ public class s_TimeManager : MonoBehaviour
 	{
 		// Run back at normal speed, also when the game was paused by a death.
 		sRewind = true;
-		mSpeedIndex = mRewindStartSpeed;
+		mSpeedIndex = mRewindStartIndex;
 		sRewindSpeed = sSpeeds[mSpeedIndex];
 		Time.timeScale = 1.0f;
 		mStartFunctions();
